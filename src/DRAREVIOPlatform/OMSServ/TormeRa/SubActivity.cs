@@ -1,0 +1,90 @@
+using System;
+using Android.App;
+using Android.Content;
+using Android.Content.PM;
+using Android.OS;
+using Android.Runtime;
+using Android.Views;
+using Android.Widget;
+using Android.Graphics;
+using Android.Webkit;
+
+namespace TormeRa
+{
+	[Activity(Label = "SubActivity", Theme = "@style/BelvevoTheme", ScreenOrientation = ScreenOrientation.Portrait)]
+	public class SubActivity : Activity
+	{
+		public string strReturnUrl;
+
+		protected override void OnCreate(Bundle savedInstanceState)
+		{
+			base.OnCreate(savedInstanceState);
+
+			SetContentView(Resource.Layout.HybridView);
+
+			var webView = FindViewById<WebView>(Resource.Id.hybridWebView);
+			webView.Settings.JavaScriptEnabled = true;
+			webView.LoadUrl(Intent.GetStringExtra("Url"));
+			strReturnUrl = Intent.GetStringExtra("ReturnUrl");
+
+			ImageButton imgBtn;
+			if (Intent.GetStringExtra("Title") == string.Empty)
+			{
+				Toolbar toolbar = FindViewById<Toolbar>(Resource.Id.toolbar);
+				toolbar.Visibility = ViewStates.Gone;
+			}
+			else
+			{
+				SetActionBar(FindViewById<Toolbar>(Resource.Id.toolbar));
+				ActionBar.Title = Intent.GetStringExtra("Title");
+				ActionBar.SetDisplayHomeAsUpEnabled(true);
+				ActionBar.SetHomeButtonEnabled(true);
+			}
+
+			webView.AddJavascriptInterface(new WebViewJavaScriptInterface(this), "BelvevoApp");
+
+			imgBtn = FindViewById<ImageButton>(Resource.Id.button1);
+			if (Intent.GetStringExtra("ShowHistory") == "Y")
+			{
+				imgBtn.Click += btnImg_Click;
+			}
+			else
+			{
+				imgBtn.Visibility = ViewStates.Gone;
+			}
+		}
+		public void btnImg_Click(object Sender, EventArgs e)
+		{
+			Intent in1 = new Intent(this, typeof(SubActivity));
+			in1.PutExtra("Url", "http://www.google.com");
+			in1.PutExtra("ReturnUrl", "");
+			in1.PutExtra("ShowHistory", "N");
+			in1.PutExtra("Title", "Sub sub");
+			StartActivityForResult(in1, 10);
+		}
+
+		public override void OnBackPressed()
+		{
+			if (Plugin.SecureStorage.CrossSecureStorage.Current.GetValue("CanGoback") == null | Plugin.SecureStorage.CrossSecureStorage.Current.GetValue("CanGoback") == "N")
+			{
+				Java.Lang.JavaSystem.Exit(0);
+				return;
+			}
+			Intent intent = new Intent();
+			intent.PutExtra("ReturnUrl", strReturnUrl);
+			SetResult(Result.Ok, intent);
+			Finish();
+		}
+
+		public override bool OnOptionsItemSelected(IMenuItem item)
+		{
+			var id = item.ItemId;
+			if (id == Android.Resource.Id.Home)
+			{
+				OnBackPressed();
+				return true;
+			}
+			return base.OnOptionsItemSelected(item);
+		}
+	}
+}
