@@ -11,7 +11,6 @@ using Android.Widget;
 using System;
 using System.Net;
 using System.IO;
-using static Android.App.ActivityManager;
 using Android.Views;
 using Android.Support.V4.App;
 using Android.Graphics;
@@ -20,7 +19,6 @@ using Firebase.Iid;
 using Firebase.Messaging;
 using Android.Util;
 using System.Threading.Tasks;
-using Java.IO;
 using Java.Lang;
 using Java.Interop;
 using Plugin.SecureStorage;
@@ -350,7 +348,7 @@ namespace TormeRa
                 Activity objAct = ((SubActivity)context);
                 objAct.RunOnUiThread(() =>
                 {
-                    WebView objToken = (WebView)objAct.FindViewById(Resource.Id.contentView);
+                    WebView objToken = (WebView)objAct.FindViewById(Resource.Id.hybridWebView);
                     objToken.EvaluateJavascript(ScriptToRun, null);
                 });
             });
