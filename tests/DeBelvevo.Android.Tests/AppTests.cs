@@ -1,6 +1,9 @@
 using System.Net;
 using System.Reflection;
+using Android.Support.Design.Internal;
+using Android.Webkit;
 using AndroidHost;
+using Firebase.Iid;
 using TormeRa;
 using Xunit;
 
@@ -29,9 +32,10 @@ public class AppTests
 		if (signedIn) Device.Storage["isLoggedIn"] = "Y";
 		WebRequest.DefaultWebProxy = new WebProxy(vendorApi);
 		Device.Launch(typeof(MainActivity).Assembly);
+		SpinWait.SpinUntil(() => Device.Shown.Contains("subscribed to topic news"), 5000);
 	}
 
-	static string MainScreen(string page, string toolbar = "toolbar \"\" logo Belvevo") => $"screen: MainActivity [Main] {toolbar} page {Www}{page}";
+	static string MainScreen(string page) => $"screen: MainActivity [Main] toolbar \"\" logo Belvevo page {Www}{page}";
 
 	[Fact]
 	public void StartWithTheVendorApiUnreachableShowsTheMainScreen()
@@ -60,5 +64,65 @@ public class AppTests
 		Device.Launch(typeof(MainActivity).Assembly);
 		Assert.Equal(MainScreen("Dashboard.html \"Dashboard\""), Device.Screen());
 		Assert.DoesNotContain(Device.Stack, a => a is SubActivity);
+	}
+
+	[Fact]
+	public void TabsLoadTheirPagesOnceAndClearTheHistory()
+	{
+		Launch(signedIn: true);
+		var menuView = (BottomNavigationMenuView)Device.Top.FindViewById(Device.Id("bottom_navigation")).GetChildAt(0);
+		Assert.False(menuView.mShiftingMode);
+		Assert.All(Enumerable.Range(0, 4), i => Assert.False(((BottomNavigationItemView)menuView.GetChildAt(i)).ShiftingMode));
+		Device.Link(Www + "Search.html");
+		foreach (var (tab, page) in new[] { ("menu_calllist", "CallList.html?Status=A \"Calls\""), ("menu_search", "Search.html \"Search\""), ("menu_profile", "Profile.html \"Profile\""), ("menu_dashboard", "Dashboard.html \"Dashboard\"") })
+		{
+			Device.Tab(tab);
+			Assert.Equal(MainScreen(page), Device.Screen());
+		}
+		int shown = Device.Shown.Count;
+		Device.Tab("menu_dashboard");
+		Assert.Equal(shown, Device.Shown.Count);
+		Device.Back();
+		Assert.Equal("toast: Press back button again to exit.", Device.Shown.Last());
+	}
+
+	[Fact]
+	public void BackGoesThroughTheHistoryThenExitsOnASecondPressWithinTwoSeconds()
+	{
+		Launch(signedIn: true);
+		Device.Link(Www + "Search.html");
+		Device.Back();
+		Assert.Equal(MainScreen("Dashboard.html \"Dashboard\""), Device.Screen());
+		Assert.DoesNotContain(Device.Shown, l => l.StartsWith("toast"));
+		Device.Back();
+		Thread.Sleep(2200);
+		Device.Back();
+		Assert.Equal(2, Device.Shown.Count(l => l == "toast: Press back button again to exit."));
+		Device.Back();
+		Assert.Empty(Device.Stack);
+	}
+
+	[Fact]
+	public void LogOutClearsTheSignInAndExits()
+	{
+		Launch(signedIn: true);
+		Device.Tap("btn_logOut");
+		Assert.Empty(Device.Stack);
+		Assert.Equal(new[] { "", "", "", "N" }, new[] { "Name", "UsrType", "AuthKey", "isLoggedIn" }.Select(k => Device.Storage[k]));
+		Device.Launch(typeof(MainActivity).Assembly);
+		Assert.EndsWith("Login.html \"Login\"", Device.Screen());
+	}
+
+	[Fact]
+	public void SubScreenReturnsToItsReturnUrlWhenThereIsOne()
+	{
+		Launch(signedIn: true);
+		Device.Js("ShowActivity", Www + "Profile.html", Www + "CallList.html?Status=A", "My profile");
+		Assert.Equal($"screen: SubActivity [HybridView] toolbar \"My profile\" up arrow page {Www}Profile.html \"Profile\"", Device.Screen());
+		Device.Up();
+		Assert.Equal(MainScreen("CallList.html?Status=A \"Calls\""), Device.Screen());
+		Device.Js("ShowActivity", Www + "Profile.html", "", "Help");
+		Device.Back();
+		Assert.Equal(MainScreen("CallList.html?Status=A \"Calls\""), Device.Screen());
 	}
 }
