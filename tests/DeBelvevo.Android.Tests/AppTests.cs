@@ -125,4 +125,40 @@ public class AppTests
 		Device.Back();
 		Assert.Equal(MainScreen("CallList.html?Status=A \"Calls\""), Device.Screen());
 	}
+
+	[Fact]
+	public void BridgeShowsToastAndAlertAndKeepsTheSignIn()
+	{
+		Launch(signedIn: true);
+		Device.Js("ShowToast", "Saved");
+		Device.Js("ShowAlert", "Note", "Hi");
+		Device.Press("OK");
+		Assert.Equal(new[] { "toast: Saved", "dialog: Note: Hi [OK]", "dialog closed with OK" }, Device.Shown.TakeLast(3));
+		Device.Js("SetAuth", "Ann", "k-1");
+		Assert.Equal(new[] { "k-1", "Ann" }, new[] { Device.Js("GetAuth"), Device.Js("GetName") });
+		Device.Js("LogOut");
+		Assert.Equal(new[] { "", "", "N" }, new[] { Device.Js("GetAuth"), Device.Js("GetName"), Device.Storage["isLoggedIn"] });
+	}
+
+	[Fact]
+	public void ScriptAlertRunsTheScriptInTheSubScreenOnYesOnly()
+	{
+		Launch(signedIn: true);
+		Device.Js("ShowActivity", Www + "Profile.html", "", "Help");
+		Device.Js("ShowAlert", "Delete", "Sure?", "del()");
+		Device.Press("No");
+		Device.Js("ShowAlert", "Delete", "Sure?", "del()");
+		Device.Press("Yes");
+		Assert.Equal("dialog: Delete: Sure? [Yes] [No]", Device.Shown[^3]);
+		Assert.Equal($"script run in {Www}Profile.html: del()", Assert.Single(Device.Shown, l => l.StartsWith("script")));
+	}
+
+	[Fact]
+	public void SetHomeScreenLoadsTheCallList()
+	{
+		Launch(signedIn: true);
+		Device.Js("SetHomeScreen", "");
+		Assert.Equal(MainScreen("CallList.html?Status=A \"Calls\""), Device.Screen());
+		Assert.NotNull(((WebView)Device.Top.FindViewById(Device.Id("apachecordovaWebView"))).ChromeClient);
+	}
 }
