@@ -24,7 +24,7 @@ namespace Android
 
 namespace Android.Views
 {
-	public enum ViewStates { Visible = 0, Invisible = 4, Gone = 8 }
+	public enum ViewStates { Visible, Gone = 8 }
 	public enum WindowManagerFlags { Fullscreen = 1024 }
 	public enum SoftInput { AdjustPan = 32 }
 

@@ -21,7 +21,7 @@ public class AppTests
 	static void Vendor(int port, string versionCode)
 	{
 		string url = "http://127.0.0.1:" + port;
-		new Thread(() => Assembly.Load("VendorApi").EntryPoint.Invoke(null, new object[] { new[] { "--urls", url, "--VersionCode", versionCode, "--Logging:LogLevel:Default=Warning" } })) { IsBackground = true }.Start();
+		new Thread(() => Assembly.Load("VendorApi").EntryPoint.Invoke(null, new object[] { new[] { "--urls", url, "--VersionCode", versionCode } })) { IsBackground = true }.Start();
 		var client = new HttpClient(new HttpClientHandler { UseProxy = false });
 		SpinWait.SpinUntil(() => { try { return client.GetStringAsync(url + "/User/GetAndroidMeta").Result == versionCode; } catch { return false; } }, 20000);
 	}
@@ -160,5 +160,44 @@ public class AppTests
 		Device.Js("SetHomeScreen", "");
 		Assert.Equal(MainScreen("CallList.html?Status=A \"Calls\""), Device.Screen());
 		Assert.NotNull(((WebView)Device.Top.FindViewById(Device.Id("apachecordovaWebView"))).ChromeClient);
+	}
+
+	[Fact]
+	public void NewerVersionShowsTheUpdateNoticeAndClearsTheSignIn()
+	{
+		Launch(signedIn: true, "http://127.0.0.1:5081");
+		Assert.Equal($"screen: SubActivity [HybridView] toolbar hidden page {Www}Notification.html \"Update\"", Device.Screen());
+		Assert.Equal(new[] { "", "", "N", "N" }, new[] { "Name", "AuthKey", "isLoggedIn", "CanGoback" }.Select(k => Device.Storage[k]));
+		Device.Back();
+		Assert.Empty(Device.Stack);
+	}
+
+	[Fact]
+	public void SameVersionStartsNormally()
+	{
+		Launch(signedIn: true, "http://127.0.0.1:5082");
+		Assert.Equal(MainScreen("Dashboard.html \"Dashboard\""), Device.Screen());
+	}
+
+	[Fact]
+	public void PushToNewsShowsANotificationThatOpensTheApp()
+	{
+		Launch(signedIn: true);
+		Assert.Contains("log D/Refreshed Token: : " + FirebaseInstanceId.Instance.Token, Device.Shown);
+		Device.Push("news", "Call 42", "New call assigned");
+		Assert.Equal("notification on High: \"Call 42\" \"New call assigned\" small icon Notify, large icon Belvevo, sound content://settings/system/notification_sound, auto-cancel", Device.Shown.Last());
+		var main = Device.Top;
+		Device.OpenNotification();
+		Assert.NotSame(main, Assert.Single(Device.Stack));
+		Assert.Equal(MainScreen("Dashboard.html \"Dashboard\""), Device.Screen());
+	}
+
+	[Fact]
+	public void PushToAnotherTopicShowsNothing()
+	{
+		Launch(signedIn: true);
+		int shown = Device.Shown.Count;
+		Device.Push("sports", "Goal", "1-0");
+		Assert.Equal(shown, Device.Shown.Count);
 	}
 }
