@@ -1,5 +1,4 @@
-// The host's part: starts the app as Android does, then types the user's actions, one a line, from standard input,
-// printing the top screen after each.
+// Starts the app as Android does, then takes the user's actions from standard input (see the README).
 using System.Reflection;
 using System.Text.RegularExpressions;
 using AndroidHost;

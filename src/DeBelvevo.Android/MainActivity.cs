@@ -158,10 +158,10 @@ namespace TormeRa
         public override void OnBackPressed()
         {
             WebView webView = FindViewById<WebView>(Resource.Id.apachecordovaWebView);
-            var cangoback = webView.CanGoBack();
-            webView.GoBack();
+            var cangoback = webView?.CanGoBack();
+            webView?.GoBack();
 
-            if (webView.CanGoBack() == false)
+            if (webView?.CanGoBack() != true)
             {
                 if (doubleBackToExitPressedOnce)
                 {
@@ -460,9 +460,13 @@ namespace TormeRa
                 string[] urlParts = url.Substring(Url.Length).Split('/');
                 string sClassname = urlParts[0];
             }
-            else
+            else if (url.StartsWith("file:///android_asset/"))
             {
                 view.LoadUrl(url);
+            }
+            else
+            {
+                _mActivity.StartActivity(new Intent(Intent.ActionView, Android.Net.Uri.Parse(url)));
             }
 
             return true;

@@ -66,6 +66,7 @@ namespace Android.App
 		public T FindViewById<T>(int id) where T : View => FindViewById(id) as T;
 		internal T Find<T>() where T : View => Content?.Find(v => v is T) as T;
 		public void SetActionBar(Toolbar toolbar) => ActionBar = new ActionBar();
+		public void StartActivity(Intent intent) => Device.Start(this, intent, -1);
 		public void StartActivityForResult(Intent intent, int requestCode) => Device.Start(this, intent, requestCode);
 		public void SetResult(Result resultCode, Intent data) { ResultCode = resultCode; ResultData = data; }
 		public void Finish() => Device.Finish(this);
@@ -179,8 +180,11 @@ namespace Android.Content
 		readonly Dictionary<string, string> extras = new Dictionary<string, string>();
 		internal Type Type;
 		internal ActivityFlags Flags;
+		internal string Data;
+		public const string ActionView = "android.intent.action.VIEW";
 
 		public Intent() { }
+		public Intent(string action, Android.Net.Uri uri) => Data = uri.ToString();
 		public Intent(Context packageContext, Type type) => Type = type;
 		public Intent PutExtra(string name, string value) { extras[name] = value; return this; }
 		public string GetStringExtra(string name) => extras.GetValueOrDefault(name);
@@ -255,6 +259,7 @@ namespace Android.Net
 	{
 		readonly string uri;
 		internal Uri(string uri) => this.uri = uri;
+		public static Uri Parse(string uriString) => new Uri(uriString);
 		public override string ToString() => uri;
 	}
 }

@@ -73,6 +73,7 @@ namespace AndroidHost
 
 		internal static void Start(Activity caller, Intent intent, int requestCode) => Do(() =>
 		{
+			if (intent.Type == null) { Show("browser opened: " + intent.Data); return; }
 			int i = Stack.FindIndex(a => a.GetType() == intent.Type);
 			if (intent.Flags.HasFlag(ActivityFlags.ClearTop) && i >= 0) Stack.RemoveRange(i, Stack.Count - i);
 			var activity = (Activity)Activator.CreateInstance(intent.Type);

@@ -1,6 +1,5 @@
-// Stand-in for the Firebase bindings (Firebase.Iid, Firebase.Messaging) and Plugin.SecureStorage: instance id and
-// token, topics, pushes handed to the app's service found from its [Service]/[IntentFilter] attributes, and values
-// kept for the device's life.
+// Stand-in for the Firebase bindings (Firebase.Iid, Firebase.Messaging) and Plugin.SecureStorage: token, topics,
+// pushes handed to the app's [Service] for their action, and values kept for the device's life.
 using AndroidHost;
 
 namespace Firebase.Iid

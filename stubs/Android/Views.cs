@@ -134,7 +134,8 @@ namespace Android.Webkit
 
 		internal void FollowLink(string url)
 		{
-			if (client?.ShouldOverrideUrlLoading(this, url) != true) LoadUrl(url);
+			if (client == null) Device.Show("browser opened: " + url);
+			else if (!client.ShouldOverrideUrlLoading(this, url)) LoadUrl(url);
 		}
 
 		internal object Call(string interfaceName, string method, string[] args)

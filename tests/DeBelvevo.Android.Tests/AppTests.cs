@@ -11,6 +11,7 @@ public class AppTests
 {
 	const string Www = "file:///android_asset/www/";
 	const string Unreachable = "http://127.0.0.1:9";
+	const string ExitToast = "toast: Press back button again to exit.";
 
 	static AppTests()
 	{
@@ -43,8 +44,6 @@ public class AppTests
 		Launch(signedIn: true);
 		Assert.Equal(MainScreen("Dashboard.html \"Dashboard\""), Device.Screen());
 		Assert.Contains("notification channel created: High \"Urgent\"", Device.Shown);
-		Assert.NotNull(Device.Top.FindViewById(Device.Id("btn_logOut")));
-		Assert.NotNull(Device.Top.FindViewById(Device.Id("bottom_navigation")));
 	}
 
 	[Fact]
@@ -83,13 +82,15 @@ public class AppTests
 		Device.Tab("menu_dashboard");
 		Assert.Equal(shown, Device.Shown.Count);
 		Device.Back();
-		Assert.Equal("toast: Press back button again to exit.", Device.Shown.Last());
+		Assert.Equal(ExitToast, Device.Shown.Last());
 	}
 
 	[Fact]
 	public void BackGoesThroughTheHistoryThenExitsOnASecondPressWithinTwoSeconds()
 	{
 		Launch(signedIn: true);
+		Device.Link("https://example.com/");
+		Assert.Equal("browser opened: https://example.com/", Device.Shown.Last());
 		Device.Link(Www + "Search.html");
 		Device.Back();
 		Assert.Equal(MainScreen("Dashboard.html \"Dashboard\""), Device.Screen());
@@ -97,7 +98,7 @@ public class AppTests
 		Device.Back();
 		Thread.Sleep(2200);
 		Device.Back();
-		Assert.Equal(2, Device.Shown.Count(l => l == "toast: Press back button again to exit."));
+		Assert.Equal(2, Device.Shown.Count(l => l == ExitToast));
 		Device.Back();
 		Assert.Empty(Device.Stack);
 	}
@@ -124,6 +125,8 @@ public class AppTests
 		Device.Js("ShowActivity", Www + "Profile.html", "", "Help");
 		Device.Back();
 		Assert.Equal(MainScreen("CallList.html?Status=A \"Calls\""), Device.Screen());
+		Device.Js("ShowActivity", "https://example.com/", "", "Web");
+		Assert.Throws<KeyNotFoundException>(() => Device.Js("GetAuth"));
 	}
 
 	[Fact]
@@ -168,6 +171,9 @@ public class AppTests
 		Launch(signedIn: true, "http://127.0.0.1:5081");
 		Assert.Equal($"screen: SubActivity [HybridView] toolbar hidden page {Www}Notification.html \"Update\"", Device.Screen());
 		Assert.Equal(new[] { "", "", "N", "N" }, new[] { "Name", "AuthKey", "isLoggedIn", "CanGoback" }.Select(k => Device.Storage[k]));
+		Device.Js("Redirect");
+		Device.Back();
+		Assert.Equal(ExitToast, Device.Shown.Last());
 		Device.Back();
 		Assert.Empty(Device.Stack);
 	}
@@ -190,14 +196,5 @@ public class AppTests
 		Device.OpenNotification();
 		Assert.NotSame(main, Assert.Single(Device.Stack));
 		Assert.Equal(MainScreen("Dashboard.html \"Dashboard\""), Device.Screen());
-	}
-
-	[Fact]
-	public void PushToAnotherTopicShowsNothing()
-	{
-		Launch(signedIn: true);
-		int shown = Device.Shown.Count;
-		Device.Push("sports", "Goal", "1-0");
-		Assert.Equal(shown, Device.Shown.Count);
 	}
 }

@@ -41,7 +41,8 @@ namespace TormeRa
 				ActionBar.SetHomeButtonEnabled(true);
 			}
 
-			webView.AddJavascriptInterface(new WebViewJavaScriptInterface(this), "BelvevoApp");
+			if (Intent.GetStringExtra("Url").StartsWith("file:///android_asset/"))
+				webView.AddJavascriptInterface(new WebViewJavaScriptInterface(this), "BelvevoApp");
 
 			imgBtn = FindViewById<ImageButton>(Resource.Id.button1);
 			if (Intent.GetStringExtra("ShowHistory") == "Y")
@@ -56,7 +57,7 @@ namespace TormeRa
 		public void btnImg_Click(object Sender, EventArgs e)
 		{
 			Intent in1 = new Intent(this, typeof(SubActivity));
-			in1.PutExtra("Url", "http://www.google.com");
+			in1.PutExtra("Url", "https://www.google.com");
 			in1.PutExtra("ReturnUrl", "");
 			in1.PutExtra("ShowHistory", "N");
 			in1.PutExtra("Title", "Sub sub");
