@@ -158,7 +158,6 @@ namespace TormeRa
         public override void OnBackPressed()
         {
             WebView webView = FindViewById<WebView>(Resource.Id.apachecordovaWebView);
-            var cangoback = webView?.CanGoBack();
             webView?.GoBack();
 
             if (webView?.CanGoBack() != true)
@@ -386,15 +385,11 @@ namespace TormeRa
                 objAct.Window.ClearFlags(WindowManagerFlags.Fullscreen);
                 objAct.ActionBar.SetLogo(Resource.Drawable.Belvevo);
 
-                BottomNavigationView btm_Nav = objAct.FindViewById<BottomNavigationView>(Resource.Id.bottom_navigation);
-
-                
                 WebView objToken = (WebView)objAct.FindViewById(Resource.Id.apachecordovaWebView);
                 objToken.SetWebViewClient(new AppWbClient(objAct));
                 objToken.Settings.JavaScriptEnabled = true;
                 objToken.SetWebChromeClient(new WebChromeClient());
                 objToken.LoadUrl("file:///android_asset/www/CallList.html?Status=A");
-                ImageButton btn_logOut = objAct.FindViewById<ImageButton>(Resource.Id.btn_logOut);
             });
             return true;
         }
@@ -415,7 +410,6 @@ namespace TormeRa
 
         public string GetAuth()
         {
-            var SecureAuth = CrossSecureStorage.Current.GetValue("AuthKey", null);
             return CrossSecureStorage.Current.GetValue("AuthKey", null);
         }
         [Export]
@@ -424,7 +418,6 @@ namespace TormeRa
 
         public string GetName()
         {
-            var SecureAuth = CrossSecureStorage.Current.GetValue("Name", null);
             return CrossSecureStorage.Current.GetValue("Name", null);
         }
 
@@ -453,7 +446,6 @@ namespace TormeRa
         #pragma warning disable CS0618 // Type or member is obsolete
         public override bool ShouldOverrideUrlLoading(global::Android.Webkit.WebView view, string url)
         {
-            MainActivity objAct = new MainActivity();
             string Url = "hybrid:";
             if (url.StartsWith(Url))
             {
