@@ -78,7 +78,7 @@ namespace TormeRa
 
                         btm_Nav.NavigationItemSelected += btmNav_ItemSelected;
                         ImageButton btn_logOut = FindViewById<ImageButton>(Resource.Id.btn_logOut);
-                        btn_logOut.Click += btnImg_Click;
+                        btn_logOut.Click += btnLogOut_Click;
 
                         webView.LongClickable = false;
 
@@ -177,7 +177,7 @@ namespace TormeRa
 
         }
 
-        public void btnImg_Click(object Sender, EventArgs e)
+        public void btnLogOut_Click(object Sender, EventArgs e)
         {
             CrossSecureStorage.Current.SetValue("Name", string.Empty);
             CrossSecureStorage.Current.SetValue("UsrType", string.Empty);
@@ -347,8 +347,8 @@ namespace TormeRa
                 Activity objAct = ((SubActivity)context);
                 objAct.RunOnUiThread(() =>
                 {
-                    WebView objToken = (WebView)objAct.FindViewById(Resource.Id.hybridWebView);
-                    objToken.EvaluateJavascript(ScriptToRun, null);
+                    WebView webView = (WebView)objAct.FindViewById(Resource.Id.hybridWebView);
+                    webView.EvaluateJavascript(ScriptToRun, null);
                 });
             });
             dialog.SetButton2("No", (c, ev) =>
@@ -385,11 +385,11 @@ namespace TormeRa
                 objAct.Window.ClearFlags(WindowManagerFlags.Fullscreen);
                 objAct.ActionBar.SetLogo(Resource.Drawable.Belvevo);
 
-                WebView objToken = (WebView)objAct.FindViewById(Resource.Id.apachecordovaWebView);
-                objToken.SetWebViewClient(new AppWbClient(objAct));
-                objToken.Settings.JavaScriptEnabled = true;
-                objToken.SetWebChromeClient(new WebChromeClient());
-                objToken.LoadUrl("file:///android_asset/www/CallList.html?Status=A");
+                WebView webView = (WebView)objAct.FindViewById(Resource.Id.apachecordovaWebView);
+                webView.SetWebViewClient(new AppWbClient(objAct));
+                webView.Settings.JavaScriptEnabled = true;
+                webView.SetWebChromeClient(new WebChromeClient());
+                webView.LoadUrl("file:///android_asset/www/CallList.html?Status=A");
             });
             return true;
         }
@@ -446,10 +446,10 @@ namespace TormeRa
         #pragma warning disable CS0618 // Type or member is obsolete
         public override bool ShouldOverrideUrlLoading(global::Android.Webkit.WebView view, string url)
         {
-            string Url = "hybrid:";
-            if (url.StartsWith(Url))
+            string scheme = "hybrid:";
+            if (url.StartsWith(scheme))
             {
-                string[] urlParts = url.Substring(Url.Length).Split('/');
+                string[] urlParts = url.Substring(scheme.Length).Split('/');
                 string sClassname = urlParts[0];
             }
             else if (url.StartsWith("file:///android_asset/"))

@@ -56,12 +56,12 @@ namespace TormeRa
 		}
 		public void btnImg_Click(object Sender, EventArgs e)
 		{
-			Intent in1 = new Intent(this, typeof(SubActivity));
-			in1.PutExtra("Url", "https://www.google.com");
-			in1.PutExtra("ReturnUrl", "");
-			in1.PutExtra("ShowHistory", "N");
-			in1.PutExtra("Title", "Sub sub");
-			StartActivityForResult(in1, 10);
+			Intent intent = new Intent(this, typeof(SubActivity));
+			intent.PutExtra("Url", "https://www.google.com");
+			intent.PutExtra("ReturnUrl", "");
+			intent.PutExtra("ShowHistory", "N");
+			intent.PutExtra("Title", "Sub sub");
+			StartActivityForResult(intent, 10);
 		}
 
 		public override void OnBackPressed()
