@@ -148,7 +148,7 @@ namespace TormeRa
             if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
             {
                 NotificationImportance importance = NotificationImportance.High;
-                var notificationChannel = new NotificationChannel("High", "Urgent", importance) {
+                var notificationChannel = new NotificationChannel(Notification.URGENT_CHANNEL, Notification.CHANNEL_NAME, importance) {
                     LockscreenVisibility = NotificationVisibility.Public
                 };
                 notificationChannel.EnableVibration(true);
