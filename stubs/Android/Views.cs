@@ -134,7 +134,7 @@ namespace Android.Webkit
 
 		internal void FollowLink(string url)
 		{
-			if (client == null) Device.Show("browser opened: " + url);
+			if (client == null) Device.Start(null, new Intent(Intent.ActionView, Android.Net.Uri.Parse(url)), -1);
 			else if (!client.ShouldOverrideUrlLoading(this, url)) LoadUrl(url);
 		}
 
